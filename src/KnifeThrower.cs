@@ -1,0 +1,117 @@
+using UnityEngine;
+
+/// <summary>
+/// Spawns knives on input, with at least throwDelay seconds between throws while a game is running.
+/// </summary>
+public class KnifeThrower : MonoBehaviour
+{
+    public static KnifeThrower Instance;
+    public KnifeSettings knifeSettings;
+    public GameObject knifePrefab;
+    public bool canThrow;
+    public float throwDelay = 0.25f;
+
+    GameObject buf;
+    float delayTimer = 0;
+    bool gameStarted;
+
+    GameController gc;
+
+    /// <summary>
+    /// Subscriptions go to static events, so they are removed in OnDisable to keep destroyed
+    /// objects from being called after a scene reload.
+    /// </summary>
+    private void OnEnable()
+    {
+        Tower.OnTowerSpawned += StartGame;
+        Tower.OnBossAppearEvent += StopThrow;
+        GameController.OnGameEnd += StopGame;
+        GameController.OnGamePause += StopThrow;
+        GameController.OnGameUnPause += StartThrow;
+        GameController.OnKnifesAdd += StartGame;
+        GameController.OnKnifesRanOut += StopThrow;
+    }
+
+    private void OnDisable()
+    {
+        Tower.OnTowerSpawned -= StartGame;
+        Tower.OnBossAppearEvent -= StopThrow;
+        GameController.OnGameEnd -= StopGame;
+        GameController.OnGamePause -= StopThrow;
+        GameController.OnGameUnPause -= StartThrow;
+        GameController.OnKnifesAdd -= StartGame;
+        GameController.OnKnifesRanOut -= StopThrow;
+    }
+
+    private void Awake()
+    {
+        Instance = this;
+        StopThrow();
+    }
+
+    private void Start()
+    {
+        gc = GameController.Instance;
+    }
+
+    void Update()
+    {
+        UpdateThrowDelayTimer();        
+    }
+
+    void UpdateThrowDelayTimer()
+    {
+        if(gameStarted)
+        {
+            delayTimer += Time.deltaTime;
+            if (delayTimer >= throwDelay)
+            {
+                delayTimer = 0;
+                // Re-arms throwing after each delay, so a pause or running out of knives blocks
+                // throwing only until the next tick while gameStarted is true.
+                StartThrow();
+            }
+        }
+    }
+
+    public void ThrowKnife()
+    {
+        if (canThrow)
+        {                                      //value 'Quaternion.identity' prevent unity error about key frame align when spawn some knives.           
+            buf = Instantiate(knifePrefab, transform.position, Quaternion.identity);
+            var knifeBuf = buf.GetComponent<Knife>();
+            knifeBuf.layerMask = knifeSettings.layerMask;
+            knifeBuf.speed = knifeSettings.speed;
+            knifeBuf.bounceSpeed = knifeSettings.bounceSpeed;
+            if (gc != null)
+            {
+                // Spends one knife; reaching zero raises OnKnifesRanOut, which disables throwing.
+                gc.UpdateKnifeCounter(-1);
+            }
+
+            StopThrow();
+        }
+    }
+
+    void StartGame()
+    {
+        gameStarted = true;
+        StartThrow();
+    }
+
+    void StopGame()
+    {
+        gameStarted = false;
+        StopThrow();
+    }
+
+    void StartThrow()
+    {
+        canThrow = true;
+    }
+
+    void StopThrow()
+    {
+        canThrow = false;
+    }
+}
