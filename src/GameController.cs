@@ -303,7 +303,7 @@ public class GameController : MonoBehaviour
 
         // Saved before the 2 second wait so the next scene load picks up the next level even if
         // the ad runs meanwhile.
-        PlayerPrefs.SetInt(fastGameStartPrefKey, playingLvlIndex + 1);//next level save
+        PlayerPrefs.SetInt(fastGameStartPrefKey, playingLvlIndex);//next level save, already advanced by Win
         PlayerPrefs.SetInt(deathCounterPrefKey, 0);
         // Realtime wait so the delay still passes when timeScale is 0.
         yield return new WaitForSecondsRealtime(2f);
@@ -567,7 +567,7 @@ public class GameController : MonoBehaviour
             shieldEffect.SetActive(true);
         }
 
-        if (towerBonus.type == TowerBonusType.Money)
+        if (towerBonus.type == TowerBonusType.Gold)
         {
             SoundManager.Instance.PlayGetMoney();
         }

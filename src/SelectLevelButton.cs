@@ -43,7 +43,8 @@ public class SelectLevelButton : MonoBehaviour {
 	}
 
 	void OnClick(){
-		GameController.Instance.LoadLevelWithDifficulity (levelIndex, difficulity);
+		// Buttons are numbered from 1, levels from 0.
+		GameController.Instance.LoadLevelWithDifficulity (levelIndex - 1, difficulity);
 	}
 
 

@@ -1,0 +1,7 @@
+// Plain stand-in for NGUI, written for this project from how the game calls it.
+using UnityEngine;
+
+public class UILabel : MonoBehaviour
+{
+    public string text = "";
+}
