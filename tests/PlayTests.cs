@@ -101,3 +101,134 @@ public class PlayTests : GameTest
         Assert.Equal(CurrentRing.lifeCount.ToString(), Text("KnifeCounter"));
     }
 }
+
+public class RoundTests : GameTest
+{
+    [Fact]
+    public void AKnifeMeetingAStuckKnifeFailsAndTheSecondChanceGivesOneKnifeOncePerRound()
+    {
+        PlayLevel();
+        WaitFor(ReadyToThrow);
+        Tower.Instance.globalRotator.rotate = false;
+        Tap("ThrowArea");
+        Wait(0.3f);
+        string knives = Text("KnifeCounter");
+        Tap("ThrowArea");
+        Wait(0.3f);
+        Assert.Contains("[sound] knifeHit", Printed);
+        Assert.Contains("[sound] loose volume 0.5", Printed);
+        Assert.True(Shown("GameOverWindow"));
+        Assert.True(Shown("SecondChanceWindow"));
+        Assert.False(Gc.gameStarted);
+
+        Tap("SecondChanceButton");
+        Assert.Contains("[ad] rewarded video shown", Printed);
+        Assert.False(Shown("SecondChanceWindow"));
+        Assert.False(Shown("GameOverWindow"));
+        Assert.Equal(knives, Text("KnifeCounter"));
+        Wait(0.3f);
+        Tap("ThrowArea");
+        Wait(0.3f);
+        Assert.True(Shown("GameOverWindow"));
+        Assert.False(Shown("SecondChanceWindow"));
+
+        Tap("RestartButton");
+        Wait(2);
+        Assert.True(Shown("GameWindow"));
+        Assert.False(Shown("GameOverWindow"));
+        Assert.True(Tower.Instance.currentSettings.IsSettingsLoaded());
+    }
+
+    [Fact]
+    public void BreakingTheLastRingWinsPaysAndLoadsTheNextLevel()
+    {
+        PlayLevel();
+        int rings = Rings;
+        bool wall = false;
+        for (int i = 0; i < 60 && Rings > 0; i++)
+        {
+            ThrowClear();
+            wall |= Tower.Instance.walls.Any(w => w.activeSelf);
+        }
+        Assert.True(wall);
+        Assert.Contains("[sound] win", Printed);
+        Assert.True(Shown("WinWindow"));
+        Assert.Equal(2 * (rings - 1) + 50, Coins);
+        Assert.Equal(1, Crystals);
+        Assert.Equal("LevelReached_2", Pet.Analytics.Instance.events.Last().eventName);
+        Assert.Equal(1, GameSettings.currentLevel);
+        Assert.Equal(2, PlayerPrefs.GetInt("CurrentLevelPrefName"));
+
+        string loading = null;
+        SceneManager.Register("game", () =>
+        {
+            loading = LoadingScreen.Instance.loadingWindow.activeSelf + " " + LoadingScreen.Instance.loadingLabel.text;
+            GameScene.Build();
+        });
+        Wait(3);
+        Assert.Equal("True Loading", loading);
+        Assert.True(Shown("GameWindow"));
+        Assert.True(File.Exists(Path.Combine(DataPath, "LevelSettings", "000001")));
+    }
+
+    static TowerBonus SpawnBonus(GameObject prefab)
+    {
+        CurrentRing.SpawnBonus(prefab);
+        return Children(CurrentRing).Select(go => go.GetComponent<TowerBonus>()).Last(b => b != null);
+    }
+
+    [Fact]
+    public void AKnifeStuckNextToABonusCollectsIt()
+    {
+        PlayLevel();
+        TowerBonus bonus = SpawnBonus(Gc.goldBonusPrefab);
+        WaitFor(() => ReadyToThrow() && bonus.transform.position.z < 0 && System.Math.Abs(bonus.transform.position.x) < 0.3f, 20);
+        Tap("ThrowArea");
+        Wait(0.3f);
+        Assert.Equal(40, Coins);
+        Assert.Contains("[sound] getMoney", Printed);
+        Assert.Null(bonus.GetComponent<Collider>());
+        Assert.True(bonus.hitEffect.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndThrowingWhileParticlesStepInRealTime()
+    {
+        PlayLevel();
+        TowerBonus bonus = SpawnBonus(Gc.goldBonusPrefab);
+        bonus.DestroyBonus();
+        Tap("PauseButton");
+        Assert.Equal(0, Time.timeScale);
+        float angle = Tower.Instance.globalRotator.transform.eulerAngles.y, particles = bonus.hitEffect.time;
+        string knives = Text("KnifeCounter");
+        Tap("ThrowArea");
+        Wait(1);
+        Assert.DoesNotContain(Host.Roots, go => go.name == "Knife(Clone)");
+        Assert.Equal(knives, Text("KnifeCounter"));
+        Assert.Equal(angle, Tower.Instance.globalRotator.transform.eulerAngles.y);
+        Assert.Equal(particles + 1, bonus.hitEffect.time, 3);
+
+        Tap("ResumeButton");
+        Assert.Equal(1, Time.timeScale);
+        ThrowClear();
+        Assert.NotEqual(knives, Text("KnifeCounter"));
+    }
+
+    [Fact]
+    public void LevelAndKnifeSurviveASceneLoadAndANewLaunch()
+    {
+        Launch();
+        GameSettings.SaveCurrentLevel(3);
+        GameSettings.SavePlayerKnife(2);
+        SceneManager.LoadScene("game");
+        Host.Frame();
+        Assert.Equal("4", Text("LevelLabel"));
+        Assert.Equal(2, Gc.playerKnifeIndex);
+
+        Host.Reset();
+        GameSettings.currentLevel = GameSettings.playerKnife = 0;
+        Launch();
+        Assert.Equal(3, GameSettings.currentLevel);
+        Assert.True(Shown("MenuKnife/Skin2"));
+    }
+}
