@@ -138,7 +138,11 @@ public class TowerPart : MonoBehaviour {
 			int removeCount = obstacles.Count / 2;
 			for (int i = 0; i < removeCount; i++) {
 				tmpIndex = UnityEngine.Random.Range (0, obstacles.Count);
-				obstacles [tmpIndex].GetComponent<Knife> ().DestroyKnife ();
+				// A stuck knife has lost its Knife script and Rigidbody (Knife.DeactivateKnife), so it is
+				// given a body to fall by and is removed after 5 seconds.
+				obstacles [tmpIndex].transform.parent = null;
+				obstacles [tmpIndex].AddComponent<Rigidbody> ();
+				Destroy (obstacles [tmpIndex], 5);
 				obstacles.RemoveAt (tmpIndex);
 			}
 		}

@@ -220,9 +220,13 @@ public class RoundTests : GameTest
         Launch();
         GameSettings.SaveCurrentLevel(3);
         GameSettings.SavePlayerKnife(2);
+        RewardedVideoController.Instance.AddCurrency(30);
+        Pet.CustomCurrencyData.Instance.AddCustomCurrency(2);
         SceneManager.LoadScene("game");
         Host.Frame();
         Assert.Equal("4", Text("LevelLabel"));
+        Assert.Equal("30", Text("CoinLabel"));
+        Assert.Equal("2", Text("CrystalLabel"));
         Assert.Equal(2, Gc.playerKnifeIndex);
 
         Host.Reset();
