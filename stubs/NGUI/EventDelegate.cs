@@ -8,21 +8,13 @@ public class EventDelegate
 {
     public delegate void Callback();
 
+    // Serialized, so that the delegate of a cloned prefab points at the clone's component.
     [SerializeField] MonoBehaviour mTarget;
     [SerializeField] string mMethodName;
 
-    [System.NonSerialized] Callback mCachedCallback;
-
     public EventDelegate() { }
 
-    public EventDelegate(Callback call)
-    {
-        if (call == null)
-            return;
-        mTarget = call.Target as MonoBehaviour;
-        mMethodName = call.Method.Name;
-        mCachedCallback = call;
-    }
+    public EventDelegate(Callback call) : this(call.Target as MonoBehaviour, call.Method.Name) { }
 
     public EventDelegate(MonoBehaviour target, string methodName)
     {
@@ -30,78 +22,36 @@ public class EventDelegate
         mMethodName = methodName;
     }
 
+    // Calls the parameterless method by name, of any access; nothing when the target is gone.
     public void Execute()
     {
-        // A cached callback bound to some other component (e.g. copied into a clone) is stale.
-        if (mCachedCallback != null && mCachedCallback.Target is MonoBehaviour
-            && !ReferenceEquals(mCachedCallback.Target, mTarget))
-            mCachedCallback = null;
-
-        if (mCachedCallback != null)
-        {
-            if (mCachedCallback.Target is MonoBehaviour && mTarget == null)
-                return;
-            mCachedCallback();
+        if (mTarget == null)
             return;
-        }
-
-        if (mTarget == null || string.IsNullOrEmpty(mMethodName))
-            return;
-
-        MethodInfo method = FindMethod(mTarget.GetType(), mMethodName);
-        if (method != null)
-            method.Invoke(mTarget, BindingFlags.DoNotWrapExceptions, null, null, null);
-    }
-
-    bool Matches(Callback call)
-    {
-        if (mCachedCallback != null && mCachedCallback.Equals(call))
-            return true;
-        return (object)mTarget != null && ReferenceEquals(mTarget, call.Target)
-            && mMethodName == call.Method.Name;
-    }
-
-    static MethodInfo FindMethod(System.Type type, string name)
-    {
-        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public
-            | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        for (System.Type t = type; t != null; t = t.BaseType)
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        for (System.Type t = mTarget.GetType(); t != null; t = t.BaseType)
         {
-            MethodInfo method = t.GetMethod(name, flags, null, System.Type.EmptyTypes, null);
+            MethodInfo method = t.GetMethod(mMethodName, flags, null, System.Type.EmptyTypes, null);
             if (method != null)
-                return method;
+            {
+                method.Invoke(mTarget, BindingFlags.DoNotWrapExceptions, null, null, null);
+                return;
+            }
         }
-        return null;
     }
 
+    // Adds the callback unless the list already calls the same method on the same target.
     public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
-        if (list == null || callback == null)
-            return null;
-        foreach (EventDelegate existing in list)
-        {
-            if (existing != null && existing.Matches(callback))
-                return existing;
-        }
-        EventDelegate ev = new EventDelegate(callback);
-        list.Add(ev);
+        EventDelegate ev = list.Find(e => e.mTarget == (callback.Target as MonoBehaviour) && e.mMethodName == callback.Method.Name);
+        if (ev == null)
+            list.Add(ev = new EventDelegate(callback));
         return ev;
     }
 
-    public static void Add(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list != null && ev != null)
-            list.Add(ev);
-    }
-
+    // Runs over a copy, so a callback may change the list.
     public static void Execute(List<EventDelegate> list)
     {
-        if (list == null)
-            return;
-        foreach (EventDelegate ev in new List<EventDelegate>(list))
-        {
-            if (ev != null)
-                ev.Execute();
-        }
+        foreach (EventDelegate ev in list.ToArray())
+            ev.Execute();
     }
 }

@@ -396,7 +396,7 @@ namespace UnityEngine
         /// <summary>
         /// Instantiate: clones the whole hierarchy with its serialized fields; references inside it point at the clones.
         /// </summary>
-        internal static Object Clone(Object original, Transform parent, bool worldPositionStays, Tuple<Vector3, Quaternion> at)
+        internal static Object Clone(Object original, Transform parent, Tuple<Vector3, Quaternion> at)
         {
             GameObject src = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
@@ -408,8 +408,8 @@ namespace UnityEngine
                 foreach (var pair in map.ToArray()) if (!(pair.Key is GameObject)) CopyFields(pair.Key, pair.Value, map, 0);
                 root.name = src.name + "(Clone)";
                 if (at != null) { root.transform.localPosition = at.Item1; root.transform.localRotation = at.Item2; }
-                else if (worldPositionStays) { root.transform.localPosition = src.transform.position; root.transform.localRotation = src.transform.rotation; }
-                if (parent != null) root.transform.SetParent(parent, worldPositionStays);
+                // Given a position, the clone keeps it in the world; else it keeps its local place under the parent.
+                if (parent != null) root.transform.SetParent(parent, at != null);
             }
             finally { suspended--; }
             if (suspended == 0 && root.activeInHierarchy) Activate(root);
