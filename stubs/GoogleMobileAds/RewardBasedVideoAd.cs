@@ -3,10 +3,11 @@ using System;
 
 namespace GoogleMobileAds.Api
 {
-    public class RewardBasedVideoAd
+    public class RewardBasedVideoAd : FullScreenAd
     {
         private static RewardBasedVideoAd instance;
 
+        // One shared object, as the SDK's, that outlives scenes.
         public static RewardBasedVideoAd Instance
         {
             get
@@ -17,31 +18,21 @@ namespace GoogleMobileAds.Api
             }
         }
 
-        public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<Reward> OnAdRewarded;
-
-        private bool loaded;
 
         private RewardBasedVideoAd() { }
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
             loaded = true;
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
-        public bool IsLoaded()
-        {
-            return loaded;
-        }
-
+        // A shown video rewards at once, then closes.
         public void Show()
         {
-            if (!loaded)
+            if (!Display("rewarded video"))
                 return;
-            Console.WriteLine("[ad] rewarded video shown");
-            loaded = false;
             OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
