@@ -44,10 +44,10 @@ public class MenuTests : GameTest
 
         Tap("LockItemLockByPrice1");
         Assert.True(Shown("LockItemLockByPrice1/Lock"));
-        RewardedVideoController.Instance.AddCurrency(150);
+        RewardedVideoController.Instance.AddCurrency(100);
         Tap("LockItemLockByPrice1");
         Assert.False(Shown("LockItemLockByPrice1/Lock"));
-        Assert.Equal(50, Coins);
+        Assert.Equal("0", Text("CoinLabel"));
         Tap("LockItemLockByPrice1");
         Assert.Equal(1, PlayerPrefs.GetInt("CurrentPlayerKnife"));
         Assert.True(Shown("LockItemLockByPrice1/ActiveIcon"));
@@ -57,16 +57,23 @@ public class MenuTests : GameTest
 
         Tap("LockItemLockByPrice2");
         Assert.True(Shown("LockItemLockByPrice2/Lock"));
-        Pet.CustomCurrencyData.Instance.AddCustomCurrency(3);
+        Pet.CustomCurrencyData.Instance.AddCustomCurrency(2);
+        Assert.Equal("2", Text("CrystalLabel"));
         Tap("LockItemLockByPrice2");
         Assert.False(Shown("LockItemLockByPrice2/Lock"));
-        Assert.Equal(1, Crystals);
+        Assert.Equal("0", Text("CrystalLabel"));
 
         Tap("LockItemLockByVideo3");
         Assert.Equal("1/2", Text("LockItemLockByVideo3/Lock/Count"));
         Tap("LockItemLockByVideo3");
         Assert.False(Shown("LockItemLockByVideo3/Lock"));
 
+        Host.Reset();
+        Launch();
+        Wait(0.1f);
+        Tap("ShopButton");
+        Host.Frame();
+        Assert.False(Shown("LockItemLockByPrice1/Lock"));
         Tap("BackButton");
         Tap("LevelButton");
         WaitFor(ReadyToThrow);
@@ -115,6 +122,7 @@ public class MenuTests : GameTest
         Launch();
         Tap("SettingsButton");
         Assert.Equal(0, AudioListener.volume);
+        Assert.True(Shown("SoundOff"));
         Tap("MuteButton");
         Assert.Equal(1, AudioListener.volume);
         Assert.True(Shown("SoundOn"));

@@ -119,6 +119,7 @@ public class RoundTests : GameTest
         Assert.Contains("[sound] loose volume 0.5", Printed);
         Assert.True(Shown("GameOverWindow"));
         Assert.True(Shown("SecondChanceWindow"));
+        Assert.True(Shown("VideoIndicator"));
         Assert.False(Gc.gameStarted);
 
         Tap("SecondChanceButton");

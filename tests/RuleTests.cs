@@ -61,7 +61,8 @@ public class RuleTests : GameTest
         Assert.DoesNotContain("[ad] interstitial", Printed);
         Gc.KnifeFail();
         Assert.Contains("[ad] interstitial shown", Printed);
-        Gc.KnifeFail();
+        for (int i = 0; i < 10; i++) Gc.KnifeFail();
+        Assert.Equal(2, Printed.Split("[ad] interstitial shown").Length - 1);
         Gc.Win();
         Assert.Equal(0, PlayerPrefs.GetInt("DeathCounter"));
     }
