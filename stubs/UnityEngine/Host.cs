@@ -227,6 +227,8 @@ namespace UnityEngine
         // Runs the coroutine to its next yield, through nested enumerators.
         static void Step(Coroutine c)
         {
+            // One stopped earlier in this frame stays stopped.
+            if (!coroutines.Contains(c)) return;
             while (true)
             {
                 if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { Finish(c); return; }
