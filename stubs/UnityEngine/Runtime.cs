@@ -32,7 +32,6 @@ namespace UnityEngine
                 string path = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
                 if (string.IsNullOrEmpty(path))
                     path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "UnityPlayer");
-                Directory.CreateDirectory(path);
                 return path;
             }
         }
@@ -68,7 +67,11 @@ namespace UnityEngine
             }
         }
 
-        static void Save() { File.WriteAllText(loadedFrom, JsonConvert.SerializeObject(values)); }
+        static void Save()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(loadedFrom));
+            File.WriteAllText(loadedFrom, JsonConvert.SerializeObject(values));
+        }
 
         static void Set(string key, object value)
         {
