@@ -29,7 +29,7 @@ public abstract class GameTest : IDisposable
     {
         Console.SetOut(console);
         Host.Reset();
-        Directory.Delete(DataPath, true);
+        if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
     }
 
     protected static GameController Gc { get { return GameController.Instance; } }
