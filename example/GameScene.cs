@@ -281,7 +281,9 @@ public static class GameScene
         menuController.achievementsWindow = Hidden("AchievementsWindow", menu);
         menuController.dailyRewardsWindow = Hidden("DailyRewardsWindow", menu);
         menuController.inAppShopWindow = Hidden("InAppShopWindow", menu);
-        menuController.settingsWindow = gc.settingsWindow = Hidden("SettingsWindow", menu);
+        // Active at build, as the windows stand in a Unity scene, so the saved mute applies at once; MenuController.Start
+        // closes it.
+        menuController.settingsWindow = gc.settingsWindow = Obj("SettingsWindow", menu);
         Button("ShopButton", main, Call(menuController, "OpenItemsShopWindow"));
         Button("AchievementsButton", main, Call(menuController, "OpenAchievementsWindow"), Call(achieveManager, "OpenAchievementsWindow"));
         Button("DailyRewardsButton", main, Call(menuController, "OpenDailyRewardsWindow"));
@@ -332,9 +334,9 @@ public static class GameScene
         var money = AchieveManager.TypeRewardAchieve.Money;
         var crystal = AchieveManager.TypeRewardAchieve.Cristal;
         achieveManager.achieveInfos.Add(Info(AchieveManager.TypeAchive.TimeInGame, new float[] { 60, 300, 900, 1800, 3600 }, new[] { 50, 100, 150, 200, 300 }, money));
-        achieveManager.achieveInfos.Add(Info(AchieveManager.TypeAchive.SlimeHit_LevelReached, new float[] { 5, 10, 20, 35, 50 }, new[] { 1, 2, 3, 4, 5 }, crystal));
+        achieveManager.achieveInfos.Add(Info(AchieveManager.TypeAchive.CollectMoney, new float[] { 100, 500, 1000, 2500, 5000 }, new[] { 1, 2, 3, 4, 5 }, crystal));
+        achieveManager.achieveInfos.Add(Info(AchieveManager.TypeAchive.CollectCrystal, new float[] { 1, 5, 10, 25, 50 }, new[] { 50, 100, 150, 200, 300 }, money));
         achieveManager.allDailyAchieveInfos.Add(Info(AchieveManager.TypeAchive.Daily_TimeInGame, new float[] { 60, 180, 300 }, new[] { 20, 40, 60 }, money));
-        achieveManager.allDailyAchieveInfos.Add(Info(AchieveManager.TypeAchive.Daily_SlimeHit_LevelReached, new float[] { 1, 3, 5 }, new[] { 1, 1, 2 }, crystal));
         achieveManager.allDailyAchieveInfos.Add(Info(AchieveManager.TypeAchive.Daily_CollectMoney, new float[] { 100, 300, 500 }, new[] { 10, 20, 30 }, money));
         achieveManager.allDailyAchieveInfos.Add(Info(AchieveManager.TypeAchive.Daily_CollectCrystal, new float[] { 1, 3, 5 }, new[] { 1, 1, 2 }, crystal));
 

@@ -65,6 +65,12 @@ public class RewardedVideoController : MonoBehaviour {
 		PlayerPrefs.SetInt (currencyPrefKey, GetCurrency () + value);
 		UpdateLabel ();
 
+		// Only coins earned count for the achievements; rows not built yet take nothing.
+		if (value > 0 && AchieveManager.Instance != null) {
+			AchieveManager.Instance.AddLevel (AchieveManager.TypeAchive.CollectMoney, value);
+			AchieveManager.Instance.AddLevel (AchieveManager.TypeAchive.Daily_CollectMoney, value);
+		}
+
 		if (playSound) {
 			SoundManager.Instance.PlayGetMoney ();
 		}

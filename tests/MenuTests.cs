@@ -48,6 +48,7 @@ public class MenuTests : GameTest
         Tap("LockItemLockByPrice1");
         Assert.False(Shown("LockItemLockByPrice1/Lock"));
         Assert.Equal("0", Text("CoinLabel"));
+        Assert.Equal("Achievement: 100/100", AchieveManager.Instance.achieves[1].label.text);
         Tap("LockItemLockByPrice1");
         Assert.Equal(1, PlayerPrefs.GetInt("CurrentPlayerKnife"));
         Assert.True(Shown("LockItemLockByPrice1/ActiveIcon"));
@@ -62,6 +63,7 @@ public class MenuTests : GameTest
         Tap("LockItemLockByPrice2");
         Assert.False(Shown("LockItemLockByPrice2/Lock"));
         Assert.Equal("0", Text("CrystalLabel"));
+        Assert.Equal("Achievement: 2/1", AchieveManager.Instance.achieves[2].label.text);
 
         Tap("LockItemLockByVideo3");
         Assert.Equal("1/2", Text("LockItemLockByVideo3/Lock/Count"));
@@ -82,18 +84,20 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void AchievementRowsCountTimeInGameAndPayTheirStages()
+    public void AchievementRowsCountTimeCoinsAndCrystalsAndPayTheirStages()
     {
         PlayerPrefs.SetFloat("achieve_level_TimeInGame", 59.5f);
+        PlayerPrefs.SetFloat("achieve_level_CollectMoney", 50);
         Launch();
         Host.Frame();
         Assert.Equal(0, AchieveManager.Instance.achievesGrid.transform.childCount);
         Host.Frame();
         Assert.Equal(3, AchieveManager.Instance.achieves_Daily.Length);
-        Assert.Equal(2, AchieveManager.Instance.achieves.Length);
+        Assert.Equal(3, AchieveManager.Instance.achieves.Length);
         Tap("AchievementsButton");
-        Achieve time = AchieveManager.Instance.achieves[0];
+        Achieve time = AchieveManager.Instance.achieves[0], money = AchieveManager.Instance.achieves[1];
         Assert.False(time.btnGet.activeSelf);
+        Assert.False(money.btnGet.activeSelf);
         Wait(1);
         Assert.True(time.btnGet.activeSelf);
         Tap("AchieveRow(Clone)/GetButtonParent/GetButton");
@@ -102,6 +106,15 @@ public class MenuTests : GameTest
         Assert.False(time.dots[1].activeSelf);
         Assert.False(time.btnGet.activeSelf);
         Assert.Equal("Achievement: 0:01:00/0:05:00", time.label.text);
+
+        // The 50 coins claimed reach the coins row's first stage, which pays a crystal.
+        Assert.True(money.btnGet.activeSelf);
+        Tap("AchieveRow(Clone)/GetButtonParent/GetButton");
+        Assert.Equal(1, Crystals);
+        Assert.Equal("Achievement: 100/500", money.label.text);
+        Assert.Equal("Achievement: 1/1", AchieveManager.Instance.achieves[2].label.text);
+        Assert.Equal(new[] { "Daily task: 0:00:01/0:01:00", "Daily task: 1/1", "Daily task: 50/100" },
+            AchieveManager.Instance.achieves_Daily.Select(a => a.label.text).OrderBy(t => t));
     }
 
     [Fact]
@@ -119,9 +132,12 @@ public class MenuTests : GameTest
         Assert.Contains("[sound] towerRingHit volume 0", Printed);
 
         Host.Reset();
-        Launch();
+        Output.GetStringBuilder().Clear();
+        PlayLevel();
+        ThrowClear();
+        Assert.Contains("[sound] towerRingHit volume 0", Printed);
+        Assert.DoesNotContain("volume 1", Printed);
         Tap("SettingsButton");
-        Assert.Equal(0, AudioListener.volume);
         Assert.True(Shown("SoundOff"));
         Tap("MuteButton");
         Assert.Equal(1, AudioListener.volume);

@@ -156,6 +156,11 @@ public class RoundTests : GameTest
         Assert.True(Shown("WinWindow"));
         Assert.Equal(2 * (rings - 1) + 50, Coins);
         Assert.Equal(1, Crystals);
+        var rows = AchieveManager.Instance.achieves.Concat(AchieveManager.Instance.achieves_Daily).ToDictionary(a => a.type, a => a.label.text);
+        Assert.Equal("Achievement: " + Coins + "/100", rows[AchieveManager.TypeAchive.CollectMoney]);
+        Assert.Equal("Daily task: " + Coins + "/100", rows[AchieveManager.TypeAchive.Daily_CollectMoney]);
+        Assert.Equal("Achievement: 1/1", rows[AchieveManager.TypeAchive.CollectCrystal]);
+        Assert.Equal("Daily task: 1/1", rows[AchieveManager.TypeAchive.Daily_CollectCrystal]);
         Assert.Equal("LevelReached_2", Pet.Analytics.Instance.events.Last().eventName);
         Assert.Equal(1, GameSettings.currentLevel);
         Assert.Equal(2, PlayerPrefs.GetInt("CurrentLevelPrefName"));

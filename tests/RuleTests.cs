@@ -167,7 +167,7 @@ public class RuleTests : GameTest
         Assert.True(time.completeObject.activeSelf);
         Assert.False(time.btnGetParent.activeSelf);
         Assert.All(time.dots, d => Assert.True(d.activeSelf));
-        Assert.Equal("Achievement: 0/5", AchieveManager.Instance.achieves[1].label.text);
+        Assert.Equal("Achievement: 0/100", AchieveManager.Instance.achieves[1].label.text);
     }
 
     [Fact]

@@ -31,6 +31,13 @@ namespace Pet
             PlayerPrefs.SetInt(currencyPrefKey, GetCustomCurrency() + value);
             UpdateLabel();
 
+            // Only crystals earned count for the achievements; rows not built yet take nothing.
+            if (value > 0 && AchieveManager.Instance != null)
+            {
+                AchieveManager.Instance.AddLevel(AchieveManager.TypeAchive.CollectCrystal, value);
+                AchieveManager.Instance.AddLevel(AchieveManager.TypeAchive.Daily_CollectCrystal, value);
+            }
+
             if (playSound)
             {
                 SoundManager.Instance.PlayGetCrystals();
