@@ -66,7 +66,7 @@ public class GameController : MonoBehaviour
     private SortedList<LevelDifficulity, LevelSettings> settingsList
     = new SortedList<LevelDifficulity, LevelSettings>();
 
-    private int knifeCount;
+    public int knifeCount;
     private int playingLvlIndex = -1;
 
     /// <summary>
@@ -578,6 +578,7 @@ public class GameController : MonoBehaviour
         {
             OnSlowDownSpeed(slowdownFactor);
             // Started by name so NormalizeTowerSpeed can stop it with StopCoroutine(string).
+            StopCoroutine("SlowDownTimer");
             StartCoroutine("SlowDownTimer");
         }
 

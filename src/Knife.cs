@@ -132,6 +132,12 @@ public class Knife : MonoBehaviour
 
     private void OnCollisionEnter(Collision col)
     {
+        // A knife that has already stuck or bounced away has had its throw counted.
+        if (!canMove)
+        {
+            return;
+        }
+
         if (col.transform.CompareTag("Tower"))
         {
             towerScript = col.transform.GetComponentInParent<TowerPart>();

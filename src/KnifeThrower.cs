@@ -67,9 +67,11 @@ public class KnifeThrower : MonoBehaviour
             if (delayTimer >= throwDelay)
             {
                 delayTimer = 0;
-                // Re-arms throwing after each delay, so a pause or running out of knives blocks
-                // throwing only until the next tick while gameStarted is true.
-                StartThrow();
+                // Re-arms throwing after each delay while knives are left; a pause stops the timer.
+                if (gc == null || gc.knifeCount > 0)
+                {
+                    StartThrow();
+                }
             }
         }
     }

@@ -51,9 +51,9 @@ public class RVCShopGenerator : MonoBehaviour {
 		for(int i = 0; i < itemsPerFrame; i++){
 			GameObject shopItem = shopItemPrefab;
 
-			// Video-locked entries of the first category use the lock prefab; indexes past that
-			// list fall back to the plain prefab.
-			if(currentItemCnt < rvc.lockItems[0].listItems.Count && rvc.lockItems[0].listItems[currentItemCnt].typeLock == LockItem.TypeLock.LockByVideo){
+			// An index that is video-locked in any category uses the lock prefab, since every
+			// category reuses the same items.
+			if(IsVideoLocked(currentItemCnt)){
 				shopItem = lockItemPrefab;
 			}
 
@@ -82,7 +82,7 @@ public class RVCShopGenerator : MonoBehaviour {
 	private void Spawn(){
 		while (currentItemCnt < maxItems)
 		{
-			GameObject newShopItem = NGUITools.AddChild(shopItemsContainer, shopItemPrefab);
+			GameObject newShopItem = NGUITools.AddChild(shopItemsContainer, IsVideoLocked(currentItemCnt) ? lockItemPrefab : shopItemPrefab);
 			SelectKnifeButton skb = newShopItem.GetComponent<SelectKnifeButton>();
 			skb.lockItem = newShopItem.GetComponent<LockItem>();
 			levelItems.Add (skb);
@@ -91,6 +91,10 @@ public class RVCShopGenerator : MonoBehaviour {
 		}
 
 		tableScript.repositionNow = true;
+	}
+
+	private bool IsVideoLocked(int index){
+		return rvc.lockItems.Exists(category => index < category.listItems.Count && category.listItems[index].typeLock == LockItem.TypeLock.LockByVideo);
 	}
 
 	public void UpdateItemsAndShow(int catIndex){

@@ -58,7 +58,8 @@ public class SelectLevelGenerator : MonoBehaviour {
 			} else {
 				slbScript.Init (i + 1, levelDifficulties [i], true);
 			}
-			if ((i + 1) == currentLevel) {
+			// Past the last level the indicator stays on the last button.
+			if ((i + 1) == Mathf.Min (currentLevel, levelDifficulties.Count)) {
 				currentLevelTransform = lvlObject.transform;
 			}
 		}
@@ -68,7 +69,6 @@ public class SelectLevelGenerator : MonoBehaviour {
 	}
 
 	private void UpdateCurrentLevelIndicator(){
-		// currentLevelTransform stays unset when currentLevel exceeds the number of levels.
 		activeLevelIndicator.position = currentLevelTransform.position;
 		activeLevelIndicator.SetParent (currentLevelTransform);
 		// Toggling off and on makes the indicator refresh under its new parent.

@@ -106,6 +106,9 @@ public class SoundPlayer : MonoBehaviour {
 	}
 
 	public void StopAllOneshots () {
+		foreach (GameObject soundObject in oneshotObjectsList.Values) {
+			Destroy (soundObject);
+		}
 		oneshotObjectsList.Clear ();
 	}
 

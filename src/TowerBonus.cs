@@ -43,6 +43,7 @@ public class TowerBonus : MonoBehaviour {
 		hitEffect.gameObject.SetActive (false);
 		destroyEffect.gameObject.SetActive(false);
 
+		Destroy (destroyEffect.gameObject);
 		Destroy (this.gameObject);
 	}
 

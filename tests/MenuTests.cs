@@ -81,6 +81,23 @@ public class MenuTests : GameTest
         WaitFor(ReadyToThrow);
         Tap("ThrowArea");
         Assert.True(Shown("Knife(Clone)/Skin1"));
+
+        // A second, longer category with videos where the first has prices reuses the same items.
+        Host.Reset();
+        SceneManager.Register("game", () =>
+        {
+            GameScene.Build();
+            var category = new LockItemsCategory();
+            foreach (int i in new[] { 0, 1, 2, 3, 4 })
+                category.listItems.Add(new ListItem { lockOnStart = true, typeLock = i % 4 == 0 ? LockItem.TypeLock.LockByVideo : LockItem.TypeLock.LockByPrice, videosToUnlock = 3, sortOrder = i, itemIcon = new Sprite() });
+            GameObject.Find("Shop").GetComponent<RewardedVideoController>().lockItems.Add(category);
+        });
+        SceneManager.LoadScene("game");
+        Wait(0.1f);
+        GameObject.Find("Shop").GetComponent<RVCShopGenerator>().UpdateItemsAndShow(1);
+        Tap("ShopButton");
+        Assert.Equal("0/3", Text("LockItemLockByVideo0/Lock/Count"));
+        Assert.Equal("0/3", Text("LockItemLockByVideo4/Lock/Count"));
     }
 
     [Fact]

@@ -29,6 +29,12 @@ public class PlayTests : GameTest
         Assert.False(Program.Tap("LevelButton", 4));
         Wait(0.1f);
         Assert.True(Shown("SelectWindow"));
+
+        PlayerPrefs.SetInt("CurrentLevelPrefName", buttons.Count + 1);
+        Host.Reset();
+        Launch();
+        Wait(0.1f);
+        Assert.Equal(GameObject.Find("LevelGrid").transform.GetChild(buttons.Count - 1), GameObject.Find("ActiveLevelIndicator").transform.parent);
     }
 
     static string Layout()

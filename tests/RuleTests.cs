@@ -77,8 +77,12 @@ public class RuleTests : GameTest
         Gc.UpdateKnifeCounter(-7);
         Assert.Equal("0", Text("KnifeCounter"));
         Assert.False(KnifeThrower.Instance.canThrow);
+        Wait(0.5f);
+        Assert.False(KnifeThrower.Instance.canThrow);
         Gc.UpdateKnifeCounter(2);
         Assert.Equal("2", Text("KnifeCounter"));
+        Wait(0.5f);
+        Assert.True(KnifeThrower.Instance.canThrow);
     }
 
     [Fact]
@@ -106,7 +110,10 @@ public class RuleTests : GameTest
         Assert.All(parts, p => Assert.Equal(p.isBoss ? 0 : Gc.slowdownFactor, p.towerRotator.rotateSettings.slowdownFactor));
         Wait(Gc.slowSpeedTime - 0.5f);
         Assert.Equal(Gc.slowdownFactor, CurrentRing.towerRotator.rotateSettings.slowdownFactor);
+        Gc.BonusHit(Bonus(TowerBonusType.SlowTower));
         Wait(1);
+        Assert.Equal(Gc.slowdownFactor, CurrentRing.towerRotator.rotateSettings.slowdownFactor);
+        Wait(Gc.slowSpeedTime - 0.5f);
         Assert.All(parts, p => Assert.Equal(0, p.towerRotator.rotateSettings.slowdownFactor));
 
         TowerPart ring = CurrentRing;
@@ -128,7 +135,7 @@ public class RuleTests : GameTest
         bool nextIsBoss = Tower.Instance.transform.GetChild(Rings - 2).GetComponent<TowerPart>().isBoss;
         Gc.BonusHit(Bonus(TowerBonusType.Lightning));
         Assert.Equal(rings - (nextIsBoss ? 2 : 3), Rings);
-        Assert.Equal(7 * 40 + 2 * (rings - Rings), Coins);
+        Assert.Equal(8 * 40 + 2 * (rings - Rings), Coins);
     }
 
     [Fact]
