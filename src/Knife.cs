@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using UnityEngine.Advertisements;
 using UnityEngine;
 
 /// <summary>

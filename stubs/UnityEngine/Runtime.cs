@@ -188,9 +188,3 @@ namespace UnityEngine.SceneManagement
         }
     }
 }
-
-namespace UnityEngine.Advertisements
-{
-    // Named by the scripts' using directives only.
-    public static class Advertisement { }
-}
