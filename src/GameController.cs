@@ -247,7 +247,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     public void UpdateProgress(int value)
     {
-        levelProgressSlider.Set(1f - (float)value / (float)levelProgressSlider.numberOfSteps, true);
+        levelProgressSlider.Set(1f - (float)value / levelProgressSlider.numberOfSteps, true);
         progressIndicator.fillAmount = levelProgressSlider.value;
     }
 

@@ -188,7 +188,7 @@ public class Tower : MonoBehaviour {
 		bufObj = Instantiate (towerProperties.partPrefab, 
 		                      vec, 
 		                      new Quaternion(towerProperties.partPrefab.transform.rotation.x, towerProperties.partPrefab.transform.rotation.y, towerProperties.partPrefab.transform.rotation.z, towerProperties.partPrefab.transform.rotation.w), 
-		                      transform) as GameObject;
+		                      transform);
 		buf = bufObj;
 		vec = bufObj.transform.position;
 		// Higher counts sit higher, e.g. count 5 with interval 2 targets spawn height plus 10.
@@ -245,7 +245,7 @@ public class Tower : MonoBehaviour {
 	public void UpdateTower () {
 		// Remaining children mean more rings; with none left the level is won.
 		if (transform.childCount > 0) {
-			if ((bool)RewardedVideoController.Instance) {
+			if (RewardedVideoController.Instance) {
 				RewardedVideoController.Instance.AddCurrency (2, true);
 			}
 

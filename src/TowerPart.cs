@@ -117,7 +117,7 @@ public class TowerPart : MonoBehaviour {
 			Vector3 randomPosition = RandomCircle(currentPos, transform.localScale.x * 2 + 0.5f);
 			// Turns the knife's forward axis toward the ring centre so it points inward.
 			Quaternion rotation = Quaternion.FromToRotation(Vector3.forward, currentPos - randomPosition);
-			tmpObstacle = (GameObject)Instantiate (knifePrefab, randomPosition, rotation);
+			tmpObstacle = Instantiate (knifePrefab, randomPosition, rotation);
 			tmpObstacle.transform.parent = transform;
 			AddObstacle (tmpObstacle);
 			tmpObstacle.GetComponent<Knife> ().SetAsObstacle ();
@@ -157,7 +157,7 @@ public class TowerPart : MonoBehaviour {
         randomPosition = CheckNearObjects (randomPosition);
 
         Quaternion rotation = Quaternion.FromToRotation(Vector3.forward, currentPos - randomPosition);
-        tmpObstacle = (GameObject)Instantiate(bonusPrefab, randomPosition, rotation);
+        tmpObstacle = Instantiate(bonusPrefab, randomPosition, rotation);
         tmpObstacle.transform.parent = transform;
     }
 
