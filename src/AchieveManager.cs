@@ -243,14 +243,14 @@ public class AchieveManager : MonoBehaviour
 
         // On first run the default is DateTime.MinValue, which never matches today, so a fresh set
         // is picked.
-        long previewsDateTimeBynary = Convert.ToInt64(PlayerPrefs.GetString(prefTimeKey, DateTime.MinValue.ToBinary().ToString()));
+        long previousDateBinary = Convert.ToInt64(PlayerPrefs.GetString(prefTimeKey, DateTime.MinValue.ToBinary().ToString()));
 
-        DateTime previewsDate = DateTime.FromBinary(previewsDateTimeBynary);
+        DateTime previousDate = DateTime.FromBinary(previousDateBinary);
 
-        DebugLog(previewsDate.ToShortDateString());
+        DebugLog(previousDate.ToShortDateString());
 
         // Compares local calendar dates as text, so tasks change at local midnight.
-        if (currentDate.ToShortDateString() == previewsDate.ToShortDateString())
+        if (currentDate.ToShortDateString() == previousDate.ToShortDateString())
         {
             DebugLog("Dates match");
 

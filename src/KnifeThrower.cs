@@ -11,7 +11,7 @@ public class KnifeThrower : MonoBehaviour
     public bool canThrow;
     public float throwDelay = 0.25f;
 
-    GameObject buf;
+    GameObject knifeObject;
     float delayTimer = 0;
     bool gameStarted;
 
@@ -80,11 +80,11 @@ public class KnifeThrower : MonoBehaviour
     {
         if (canThrow)
         {                                      //value 'Quaternion.identity' prevent unity error about key frame align when spawn some knives.           
-            buf = Instantiate(knifePrefab, transform.position, Quaternion.identity);
-            var knifeBuf = buf.GetComponent<Knife>();
-            knifeBuf.layerMask = knifeSettings.layerMask;
-            knifeBuf.speed = knifeSettings.speed;
-            knifeBuf.bounceSpeed = knifeSettings.bounceSpeed;
+            knifeObject = Instantiate(knifePrefab, transform.position, Quaternion.identity);
+            var knife = knifeObject.GetComponent<Knife>();
+            knife.layerMask = knifeSettings.layerMask;
+            knife.speed = knifeSettings.speed;
+            knife.bounceSpeed = knifeSettings.bounceSpeed;
             if (gc != null)
             {
                 // Spends one knife; reaching zero raises OnKnifesRanOut, which disables throwing.

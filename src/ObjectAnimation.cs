@@ -13,15 +13,15 @@ public class ObjectAnimation : MonoBehaviour
 
     public UnityEvent OnFinish;
 
-    float bufTime;
+    float startTime;
     bool isPlaying;
-    Vector3 bufScale;
+    Vector3 startScale;
   
     void OnEnable()
     {
         isPlaying = true;
-        bufTime = Time.time;
-        bufScale = transform.localScale;
+        startTime = Time.time;
+        startScale = transform.localScale;
     }
 
     void Start()
@@ -35,12 +35,12 @@ public class ObjectAnimation : MonoBehaviour
         {
             // The curve time is elapsed seconds times speed, while the end check stays at 1 real
             // second; e.g. speed 2 reaches curve time 2 at the end.
-            transform.localScale = curve.Evaluate((Time.time - bufTime) * speed) * bufScale;
+            transform.localScale = curve.Evaluate((Time.time - startTime) * speed) * startScale;
         }
 
         // The scale is multiplied by the scale captured on enable, so the curve value 1 restores
         // the original size.
-        if (isPlaying && Time.time-bufTime>1)
+        if (isPlaying && Time.time-startTime>1)
         {
             isPlaying = false;
 

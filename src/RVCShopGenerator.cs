@@ -21,7 +21,7 @@ public class RVCShopGenerator : MonoBehaviour {
 	public int itemsPerFrame = 2;
 	private int currentItemCnt = 0;
 	private RewardedVideoController rvc;
-	WaitForEndOfFrame wfeof = new WaitForEndOfFrame ();
+	WaitForEndOfFrame waitForEndOfFrame = new WaitForEndOfFrame ();
 
 	void OnEnable(){
 		RewardedVideoController.OnRewardedVideoControllerLoad += GenerateShop;
@@ -64,7 +64,7 @@ public class RVCShopGenerator : MonoBehaviour {
 			currentItemCnt++;
 		}
 
-		yield return wfeof;
+		yield return waitForEndOfFrame;
 
 		// Only after all items exist is the first category applied and the table laid out.
 		if (currentItemCnt >= maxItems) {

@@ -12,7 +12,7 @@ public class TowerRotator : MonoBehaviour {
     
 
     public Vector3 rotationVector = new Vector3 (0f, 1f, 0f);
-    float bufTime;
+    float phaseStartTime;
     public bool rotate;
     float totalRotationSpeed;
 
@@ -30,7 +30,7 @@ public class TowerRotator : MonoBehaviour {
             // changeSide is a one-frame request: it restarts the timer and enters the slow-down
             // phase.
             if (bools.changeSide) {
-				bufTime = Time.time;
+				phaseStartTime = Time.time;
 				bools.changeSide = false;
 				bools.smoothFlag = true;
 				bools.isChanging = true;
@@ -70,10 +70,10 @@ public class TowerRotator : MonoBehaviour {
     /// </summary>
     public void ChangeSide()
     {
-        if (bools.smoothFlag && rotateSettings.curveDown.Evaluate(Time.time - bufTime) <= 0.01f)
+        if (bools.smoothFlag && rotateSettings.curveDown.Evaluate(Time.time - phaseStartTime) <= 0.01f)
         {
             bools.smoothFlag = false;
-            bufTime = Time.time;
+            phaseStartTime = Time.time;
             if (custom)
                 rotateSettings.rotateSpeed = UnityEngine.Random.Range(rotateSettings.SpeedRange.min, rotateSettings.SpeedRange.max);
 
@@ -87,17 +87,17 @@ public class TowerRotator : MonoBehaviour {
                     break;
             }
         }
-        if (!bools.smoothFlag && rotateSettings.curveUp.Evaluate(Time.time - bufTime) >= 0.99f)
+        if (!bools.smoothFlag && rotateSettings.curveUp.Evaluate(Time.time - phaseStartTime) >= 0.99f)
         {
             bools.isChanging = false;
         }
         if (bools.smoothFlag == true)
         {
-            rotateSettings.currentRotateSpeed = rotateSettings.curveDown.Evaluate(Time.time - bufTime);
+            rotateSettings.currentRotateSpeed = rotateSettings.curveDown.Evaluate(Time.time - phaseStartTime);
         }
         else
         {
-            rotateSettings.currentRotateSpeed = rotateSettings.curveUp.Evaluate(Time.time - bufTime);
+            rotateSettings.currentRotateSpeed = rotateSettings.curveUp.Evaluate(Time.time - phaseStartTime);
         }
     }
 
