@@ -69,8 +69,7 @@ public class Tower : MonoBehaviour {
 	public bool isAlive;
 	private float bufTime = 0;
 	
-	private GameObject bufObj;
-	private GameObject buf;
+	private GameObject lastSpawnedPart;
 	
 	private string saveFilePath;
 	private int loadedLevelIndex;
@@ -115,7 +114,7 @@ public class Tower : MonoBehaviour {
 		if (isSpawning) {
 			// A new ring is made once the last one has risen a full interval above the spawn
 			// point, so rings come one per interval.
-			if (buf.transform.position.y - spawnPoint.position.y >= towerProperties.spawnHeightInterval) {
+			if (lastSpawnedPart.transform.position.y - spawnPoint.position.y >= towerProperties.spawnHeightInterval) {
 				StartCoroutine (CreateTower(100));
 			}
 		}
@@ -185,15 +184,14 @@ public class Tower : MonoBehaviour {
 	public IEnumerator CreateTower(int height){
 
 		Vector3 vec = spawnPoint.position;
-		bufObj = Instantiate (towerProperties.partPrefab, 
+		lastSpawnedPart = Instantiate (towerProperties.partPrefab, 
 		                      vec, 
 		                      new Quaternion(towerProperties.partPrefab.transform.rotation.x, towerProperties.partPrefab.transform.rotation.y, towerProperties.partPrefab.transform.rotation.z, towerProperties.partPrefab.transform.rotation.w), 
 		                      transform);
-		buf = bufObj;
-		vec = bufObj.transform.position;
+		vec = lastSpawnedPart.transform.position;
 		// Higher counts sit higher, e.g. count 5 with interval 2 targets spawn height plus 10.
 		vec.y = spawnPoint.position.y + (currentRingsSpawned * towerProperties.spawnHeightInterval);
-		TowerPart towerScript = bufObj.GetComponent<TowerPart>();
+		TowerPart towerScript = lastSpawnedPart.GetComponent<TowerPart>();
 		bool isBoss = false;
 		if (currentRingsSpawned > commonRings) {
 			isBoss = true; 
@@ -220,7 +218,7 @@ public class Tower : MonoBehaviour {
 		towerScript.CrashPart += UpdateKnifeCount;
 		towerProperties.towerParts.Add (towerScript);
 		
-		TowerRotator rotationScript = bufObj.GetComponent<TowerRotator>();
+		TowerRotator rotationScript = lastSpawnedPart.GetComponent<TowerRotator>();
 		rotationScript.SetSettings (currentSettings.rotationSettings);
 
 		if (!useGlobalMove) {

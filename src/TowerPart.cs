@@ -197,11 +197,10 @@ public class TowerPart : MonoBehaviour {
 	/// Signs are opposite to RandomCircle, so angle 0 lands on the -z side.
 	/// </summary>
 	Vector3 Circle(Vector3 center, float angle, float radius){
-		float ang = angle;
 		Vector3 pos;
-		pos.x = center.x - radius * Mathf.Sin(ang * Mathf.Deg2Rad);
+		pos.x = center.x - radius * Mathf.Sin(angle * Mathf.Deg2Rad);
 		pos.y = center.y;
-		pos.z = center.z - radius * Mathf.Cos(ang * Mathf.Deg2Rad);
+		pos.z = center.z - radius * Mathf.Cos(angle * Mathf.Deg2Rad);
 		return pos;
 	}
 

@@ -6,7 +6,6 @@ using UnityEngine;
 /// </summary>
 public class animatedTex : MonoBehaviour
 {
-    animatedTex csAnimTex;
 	public float uvSpeedX = 0.5f;		//change this to change the scroll speed in the X direction
 	public float uvSpeedY = 0.5f;		//change this to change the scroll speed in the Y direction
 	
@@ -17,7 +16,6 @@ public class animatedTex : MonoBehaviour
 	//Use this for initialization
 	void Start ()
 	{
-        csAnimTex = GetComponent<animatedTex>();
 	}
 
 	
