@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The jobs of the menus: windows, knife shop, achievements, sound, store link, menu knife, effects.
+/// The menus: windows, knife shop, achievements, sound, store link, menu knife, effects.
 /// </summary>
 public class MenuTests : GameTest
 {

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The jobs of a round: level select, start, throw, fail, win, bonuses, pause, saved choices.
+/// A round: level select, start, throw, fail, win, bonuses, pause, saved choices.
 /// </summary>
 public class PlayTests : GameTest
 {
@@ -197,7 +197,7 @@ public class RoundTests : GameTest
         WaitFor(() => ReadyToThrow() && bonus.transform.position.z < 0 && System.Math.Abs(bonus.transform.position.x) < 0.3f, 20);
         Tap("ThrowArea");
         Wait(0.3f);
-        Assert.Equal(40, Coins);
+        Assert.Equal(Gc.goldBonusAmount, Coins);
         Assert.Contains("[sound] getMoney", Printed);
         Assert.Null(bonus.GetComponent<Collider>());
         Assert.True(bonus.hitEffect.gameObject.activeSelf);

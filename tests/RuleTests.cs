@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on: rewards, ads, knife count, shield and bonuses, rolls, achievements, unlocks,
+/// The rules a round and the menus rest on: rewards, ads, knife count, shield and bonuses, rolls, achievements, unlocks,
 /// the second chance and the saved layout.
 /// </summary>
 public class RuleTests : GameTest
@@ -98,7 +98,7 @@ public class RuleTests : GameTest
         Assert.False(Gc.shieldEffect.activeSelf);
         Gc.KnifeFail();
         Assert.True(Shown("GameOverWindow"));
-        Assert.Equal(40, Coins);
+        Assert.Equal(Gc.goldBonusAmount, Coins);
     }
 
     [Fact]
@@ -135,7 +135,7 @@ public class RuleTests : GameTest
         bool nextIsBoss = Tower.Instance.transform.GetChild(Rings - 2).GetComponent<TowerPart>().isBoss;
         Gc.BonusHit(Bonus(TowerBonusType.Lightning));
         Assert.Equal(rings - (nextIsBoss ? 2 : 3), Rings);
-        Assert.Equal(8 * 40 + 2 * (rings - Rings), Coins);
+        Assert.Equal(8 * Gc.goldBonusAmount + 2 * (rings - Rings), Coins);
     }
 
     [Fact]
